@@ -1,0 +1,6 @@
+/// <summary>
+/// This type has no members and nothing shown references it.
+/// </summary>
+internal class EmptyMarker
+{
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class GUIResizer : MonoBehaviour {
+
+	// Use this for initialization
+	void Start () {
+		// Stretches the texture to cover the full screen, centred on its anchor.
+		guiTexture.pixelInset = new Rect(-Screen.width/2f, -Screen.height/2f, Screen.width, Screen.height);
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+}
