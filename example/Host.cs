@@ -12,6 +12,7 @@ public static class Host {
 	static string popUp;
 
 	public static void Main(string[] args) {
+		Scenes.url = args.Length > 0 ? args[0] : "file://" + System.IO.Path.Combine(AppContext.BaseDirectory, "highscores.xml");
 		Scenes.Register();
 		Engine.Boot("Game");
 		Step();

@@ -5,6 +5,7 @@ using UnityEngine;
 
 public static class Scenes {
 
+	public static string url;
 	static readonly string[] teams = { "Argentina", "Brazil", "England", "France", "Germany", "Italy", "Netherlands", "Portugal", "Spain", "Uruguay" };
 
 	public static void Register() {
@@ -90,6 +91,7 @@ public static class Scenes {
 		game.gameOverMenu.scoreTF = Label("Final score", game.gameOverMenu.transform);
 		gui.gameOverMenu = game.gameOverMenu.gameObject;
 		var top = Add<Top10>("rate list menu", gui.transform);
+		top.url = url;
 		top.loading = Go("Loading", top.transform);
 		var line = Engine.Asset("Line").AddComponent<TOP10Line>();
 		line.flags = Add<SpriteRenderer>("Flag", line.transform);

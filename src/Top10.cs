@@ -16,7 +16,7 @@ public class Top10 : MonoBehaviour {
 	
 	private TOP10Line[] lines = new TOP10Line[18];
 	
-	private string url = "http://highscores.example/basket/display.php";
+	public string url = "http://highscores.example/basket/display.php";
 	
 	private Dictionary<string, Sprite> flagsDict = new Dictionary<string, Sprite>();
 	
