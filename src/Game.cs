@@ -115,7 +115,7 @@ public class Game : MonoBehaviour
 		foreach(SpriteRenderer s in goals){
 			s.color = Color.white;
 		}
-		notifications.ShowLevel(curLevel);
+		notifications.ShowLevel(curLevel+1);
 		StartGame();
 	}
 	
@@ -265,9 +265,6 @@ public class Game : MonoBehaviour
 		SoundsController.instance.goal.Play();
 		// kickCount indexes goals, so that array needs at least three markers.
 		goals[kickCount].color = Color.green;
-		// Points are level number times the streak factor: level 2 with factor 3 adds 6.
-		score += (curLevel+1)*scoreXFactor;
-		scoreText.SetText(score.ToString());
 		withoutMissing++;
 		if(withoutMissing > 2) {
 			// Factor equals streak minus one: the third straight goal gives x2, the fourth x3.
@@ -278,6 +275,9 @@ public class Game : MonoBehaviour
 		}else{ 
 			notifications.ShowGoal((curLevel+1)*scoreXFactor);
 		}
+		// Points are level number times the streak factor: level 2 with factor 3 adds 6.
+		score += (curLevel+1)*scoreXFactor;
+		scoreText.SetText(score.ToString());
 		
 		scoreInLevel++;
 	}

@@ -100,9 +100,8 @@ public class TextLabel : MonoBehaviour {
 			
 			if( align == TextFieldAlign.RIGHT )
 			{
-				// Right alignment subtracts the last glyph's width, so the last glyph's left edge,
-				// not its right edge, sits at the label origin.
-				digitsConteiner.transform.localPosition = new Vector2( -summWidth + spriteWidth, 0);
+				// Right alignment puts the text's right edge at the label origin.
+				digitsConteiner.transform.localPosition = new Vector2( -summWidth, 0);
 				continue;
 			}
 		}
