@@ -102,7 +102,8 @@ public static class Host {
 		var wall = game.wall.position;
 		if (lastBallZ < wall.z && ball.z >= wall.z && Mathf.Abs(ball.x - wall.x) < 1 && ball.y < 1) {
 			foreach (var defender in game.wall.GetComponentsInChildren<Defender>()) defender.gameObject.SendMessage("OnCollisionEnter", new Collision());
-			Ball.instance.rigidbody.velocity = new Vector3(0, 0, -Ball.instance.rigidbody.velocity.z / 2);
+			var body = Ball.instance.gameObject.rigidbody;
+			body.velocity = new Vector3(0, 0, -body.velocity.z / 2);
 			Console.WriteLine("the ball hits the wall");
 		}
 		lastBallZ = ball.z;

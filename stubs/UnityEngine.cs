@@ -131,8 +131,6 @@ namespace UnityEngine {
 		internal bool awoken, started;
 
 		public Transform transform => gameObject.transform;
-		public string tag => gameObject.tag;
-		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 		public GUITexture guiTexture => GetComponent<GUITexture>();
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
@@ -289,14 +287,14 @@ namespace UnityEngine {
 		public static void SetInt(string key, int value) => Set(key, value.ToString());
 	}
 
-	// Reads file:// and http:// addresses; a failed read leaves the text empty and says why in error.
+	// Reads file:// and http:// addresses; a failed read leaves the text empty and is logged.
 	public class WWW {
-		public string text = "", error;
+		public string text = "";
 		public WWW(string url) {
 			try {
 				text = url.StartsWith("file:") ? File.ReadAllText(new System.Uri(url).LocalPath) : new System.Net.Http.HttpClient().GetStringAsync(url).Result;
 			} catch (System.Exception e) {
-				error = e.Message;
+				System.Console.Error.WriteLine(e.Message);
 			}
 		}
 	}

@@ -91,7 +91,7 @@ public class GameTests : IDisposable {
 		Kick(-100);
 		Assert.Equal("4", Host.Read(game.scoreText));
 		Assert.Equal("x2", Host.Read(game.xFactorTF));
-		Assert.Equal("Fire ball", Ball.instance.tag);
+		Assert.Equal("Fire ball", Ball.instance.gameObject.tag);
 		Kick(100);
 		Assert.Equal(0, game.xFactorTF.transform.localScale.x);
 	}
