@@ -61,8 +61,9 @@ public class GameTests : IDisposable {
 	[Fact]
 	public void AKickBetweenThePostsIsAGoal() {
 		Assert.True(game.guiMenusController.gameMenu.activeSelf);
+		Host.Run(0.1f);
 		Assert.Equal(10, Ball.instance.transform.position.z);
-		Assert.True(Ball.instance.isShaking);
+		Assert.NotEqual(Vector3.zero, Ball.instance.geom.localPosition);
 		game.wind = 0;
 		Host.Kick(-100, 100);
 		Host.Run(2);
@@ -72,7 +73,7 @@ public class GameTests : IDisposable {
 		Assert.Equal("1", Host.Read(game.scoreText));
 		Assert.Equal("+1", Host.Read(game.notifications.scoreTF));
 		Host.Run(3);
-		Assert.True(Ball.instance.isShaking);
+		Assert.Equal(10, Ball.instance.transform.position.z);
 	}
 
 	[Theory]
