@@ -80,7 +80,9 @@ namespace UnityEngine {
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 		public T[] GetComponentsInChildren<T>() => components.OfType<T>().Concat(transform.children.SelectMany(t => t.gameObject.GetComponentsInChildren<T>())).ToArray();
 
+		// As in Unity, only a change of state wakes the hierarchy: activating an active object calls no OnEnable.
 		public void SetActive(bool value) {
+			if (active == value) return;
 			active = value;
 			if (value) Wake();
 		}

@@ -27,7 +27,7 @@ public class iTween : MonoBehaviour {
 	public static void ValueTo(GameObject target, Hashtable args) => Add(target, "value", args);
 
 	public static void Stop(GameObject target) {
-		foreach (var tween in target.GetComponentsInChildren<iTween>()) Destroy(tween);
+		foreach (var tween in target.GetComponentsInChildren<iTween>()) if (tween.gameObject == target) Destroy(tween);
 	}
 
 	static void Add(GameObject target, string kind, Hashtable args) {
