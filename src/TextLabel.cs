@@ -20,9 +20,9 @@ public class TextLabel : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		
-		if( defText != string.Empty )SetText( defText );
-		
 		spriteRenderer = GetComponent<SpriteRenderer>();
+		
+		if( defText != string.Empty )SetText( defText );
 		
 		if( spriteRenderer != null )spriteRenderer.sprite = null;
 		

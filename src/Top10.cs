@@ -73,7 +73,13 @@ public class Top10 : MonoBehaviour {
 		
 		XmlDocument xmlDoc = new XmlDocument();
 		xmlDoc.XmlResolver = null;
-		xmlDoc.LoadXml( hs_get.text );
+		try{
+			xmlDoc.LoadXml( hs_get.text );
+		}catch( XmlException e ){
+			// A failed request or an answer that is not XML leaves the cleared lines empty.
+			print("highscores not read: " + e.Message);
+			yield break;
+		}
 		XmlNodeList usersList = xmlDoc.GetElementsByTagName("rate");
 		print("usersList.Count " + usersList.Count);
 		foreach (XmlNode userInfo in usersList)

@@ -59,6 +59,17 @@ public class GameTests : IDisposable {
 	}
 
 	[Fact]
+	public void ALabelStartsWithItsDefaultTextInItsRenderersColour() {
+		var label = new GameObject("Label").AddComponent<TextLabel>();
+		label.gameObject.AddComponent<SpriteRenderer>().color = Color.red;
+		label.spritePrefab = game.levelText.spritePrefab;
+		label.defText = "OK";
+		Host.Run(0.02f);
+		Assert.Equal("OK", Host.Read(label));
+		Assert.All(label.GetComponentsInChildren<SpriteRenderer>(), glyph => Assert.Equal(Color.red, glyph.color));
+	}
+
+	[Fact]
 	public void AKickBetweenThePostsIsAGoal() {
 		Assert.True(game.guiMenusController.gameMenu.activeSelf);
 		Host.Run(0.1f);
@@ -207,6 +218,15 @@ public class GameTests : IDisposable {
 		Assert.Equal("943", Host.Read(lines[17].scores));
 		top.gameObject.SendMessage("OnClose");
 		Assert.False(top.gameObject.activeSelf);
+		// An answer that is not XML leaves the table empty, and no exception.
+		var broken = Path.GetTempFileName();
+		File.WriteAllText(broken, "Database error");
+		top.url = "file://" + broken;
+		game.guiMenusController.OpenRateListMenu();
+		Host.Run(0.1f);
+		File.Delete(broken);
+		Assert.Null(lines[0].flags.sprite);
+		Assert.Equal("", errors.ToString());
 	}
 
 	[Fact]
