@@ -123,9 +123,9 @@ public class Game : MonoBehaviour
 		
 		if(ball != null){
 			if(ball.tag == "Fire ball"){
-				ParticleEmitter[] mammals = ball.GetComponentsInChildren<ParticleEmitter>();
+				ParticleEmitter[] emitters = ball.GetComponentsInChildren<ParticleEmitter>();
 		
-				foreach(ParticleEmitter particle in mammals)
+				foreach(ParticleEmitter particle in emitters)
 				{
 				    particle.emit = false;
 				} 
