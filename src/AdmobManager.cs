@@ -126,9 +126,7 @@ public class AdmobManager : MonoBehaviour {
 		// Example: with showNotOftenSec 60 and the last show at 100, a call at 150 is too early
 		// and one at 161 passes.
 		bool timeIsUp = Time.fixedTime - lastShowTime > showNotOftenSec;
-		bool intIsReady = false; 
-	
-		intIsReady = AdMobAndroid.isInterstitialReady();
+		bool intIsReady = AdMobAndroid.isInterstitialReady();
 		
 		if(timeIsUp || showImmediately){
 			print ("SHOW FS");

@@ -56,13 +56,10 @@ public class TextLabel : MonoBehaviour {
 		digitsConteiner.transform.localScale =  new Vector3(1,1,1);
 		digitsConteiner.transform.localPosition =  Vector3.zero; 
 		
-		char ch;
 		summWidth = 0;
 		
-		foreach( char ch_ in wordStr )
+		foreach( char ch in wordStr )
 		{
-			ch = ch_;
-			
 			float spriteWidth=0;
 			
 			if( ch == ' ' )
