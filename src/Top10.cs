@@ -30,7 +30,7 @@ public class Top10 : MonoBehaviour {
 		
 	void Awake () {
 		
-		for( int i=0; i< 18; i++)
+		for( int i=0; i< lines.Length; i++)
 		{
 			GameObject line = Instantiate( linePrefab) as GameObject;
 			
